@@ -465,7 +465,7 @@ public class slalom : MonoBehaviour {
                     PlayerPrefs.SetInt("tw", (int)m);
                 }
                 else {
-                    Application.OpenURL(("https://mobile.twitter.com/compose/tweet?status=I scored " + PlayerPrefs.GetInt("sco")) + "pts in SmartPhone game Tiny Soccer 3D.Try it -> http://games.example/t.php");
+                    Application.OpenURL(("https://mobile.twitter.com/compose/tweet?status=I scored " + (int)m) + "pts in SmartPhone game Tiny Soccer 3D.Try it -> http://games.example/t.php");
                 }
             }
             // Returning to the title counts toward the ad counter, as a crash does.

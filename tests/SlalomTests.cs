@@ -152,6 +152,14 @@ public class SlalomTests {
     }
 
     [Fact]
+    public void ShareOnTwitterOpensTheComposePageWithTheRunsScore() {
+        var game = Crash(false);
+        Assert.True(game.m > 1);
+        Tap("Share on twitter");
+        Assert.Contains("open: https://mobile.twitter.com/compose/tweet?status=I scored " + (int)game.m + "pts", output.ToString());
+    }
+
+    [Fact]
     public void OnIPhoneSharingHandsTheScoreOn() {
         var game = Crash(true);
         Assert.Equal(new[] { "Retry", "Share on facebook", "Share on twitter", "TITLE" }, GUI.drawn.Take(4));
