@@ -70,7 +70,7 @@ public static class Program {
     public static void Step() {
         Time.time += 0.02f;
         game.FixedUpdate();
-        foreach (var cube in GameObject.scene.Where(g => g.name == "Cube").ToList()) {
+        foreach (var cube in GameObject.scene.Where(g => g.name == "Cube")) {
             var d = cube.transform.position - player.transform.position;
             if (Math.Abs(d.x) > 1 || Math.Abs(d.z) > 1) {
                 touching.Remove(cube);
