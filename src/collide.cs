@@ -1,6 +1,4 @@
 using System;
-using BooJs = Boo.Lang.Runtime.RuntimeServices;
-using UnityScript.Lang;
 using UnityEngine;
 /// <summary>
 /// Trigger handler that ends a run when a gate or the player is touched during play.

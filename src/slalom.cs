@@ -1,7 +1,5 @@
 using System;
 using System.Collections;
-using BooJs = Boo.Lang.Runtime.RuntimeServices;
-using UnityScript.Lang;
 using UnityEngine;
 using Random = UnityEngine.Random;
 [System.Serializable]
