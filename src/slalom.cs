@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using UnityEngine;
 using Random = UnityEngine.Random;
 [System.Serializable]
@@ -196,19 +195,11 @@ public class slalom : MonoBehaviour {
         // Children are destroyed explicitly before their parent, as in Upd.
         var gg = null as GameObject[];
         gg = (GameObject.FindGameObjectsWithTag("koi"));
-        {
-            var _it1 = ((IEnumerator)(gg.GetEnumerator()));
-            while (_it1.MoveNext()) {
-                var g = ((GameObject)(_it1.Current));
-                {
-                    var _it2 = ((IEnumerator)((g.transform.GetEnumerator())));
-                    while (_it2.MoveNext()) {
-                        var t = ((Transform)(_it2.Current));
-                        Destroy(t.gameObject);
-                    }
-                }
-                Destroy(g);
+        foreach (var g in gg) {
+            foreach (Transform t in g.transform) {
+                Destroy(t.gameObject);
             }
+            Destroy(g);
         }
         // Five gates are placed 20 units apart from z -20, and play mode is entered only after
         // that.
@@ -299,30 +290,22 @@ public class slalom : MonoBehaviour {
         var rnd = default(float);
         var gg = null as GameObject[];
         gg = (GameObject.FindGameObjectsWithTag("koi"));
-        {
-            var _it3 = ((IEnumerator)((gg.GetEnumerator())));
-            while (_it3.MoveNext()) {
-                var g = ((GameObject)(_it3.Current));
-                // Each object drifts along its own facing by (0.02 + m/3000)/20, for example 0.001
-                // per step at m 0, plus vz toward the player.
-                g.transform.position = g.transform.position + ((g.transform.forward * ((0.02f + m / 3000f) / 0.02f / 1000f)));
-                var gZ = g.transform.position.z + vz;
-                var v = g.transform.position;
-                v.z = gZ;
-                g.transform.position = v;
-                rnd = Random.Range(((float)(0)), 0.1f);
-                // Objects that have passed the player at z 40 are removed together with their
-                // children.
-                if (g.transform.position.z > 40) {
-                    {
-                        var _it4 = ((IEnumerator)((g.transform.GetEnumerator())));
-                        while (_it4.MoveNext()) {
-                            var t = ((Transform)(_it4.Current));
-                            Destroy(t.gameObject);
-                        }
-                    }
-                    Destroy(g);
+        foreach (var g in gg) {
+            // Each object drifts along its own facing by (0.02 + m/3000)/20, for example 0.001
+            // per step at m 0, plus vz toward the player.
+            g.transform.position = g.transform.position + ((g.transform.forward * ((0.02f + m / 3000f) / 0.02f / 1000f)));
+            var gZ = g.transform.position.z + vz;
+            var v = g.transform.position;
+            v.z = gZ;
+            g.transform.position = v;
+            rnd = Random.Range(((float)(0)), 0.1f);
+            // Objects that have passed the player at z 40 are removed together with their
+            // children.
+            if (g.transform.position.z > 40) {
+                foreach (Transform t in g.transform) {
+                    Destroy(t.gameObject);
                 }
+                Destroy(g);
             }
         }
         fz += vz;
@@ -336,23 +319,19 @@ public class slalom : MonoBehaviour {
             add();
         }
         gg = (GameObject.FindGameObjectsWithTag("co"));
-        {
-            var _it5 = ((IEnumerator)((gg.GetEnumerator())));
-            while (_it5.MoveNext()) {
-                var g = ((GameObject)(_it5.Current));
-                g.transform.position = g.transform.position + ((g.transform.forward * ((0.02f + m / 3000f) / 0.02f / 1000f)));
-                var gZ = g.transform.position.z + vz;
-                var v = g.transform.position;
-                v.z = gZ;
-                g.transform.position = v;
-                // "co" objects are recycled by moving them back 270 units rather than being
-                // destroyed.
-                if (g.transform.position.z > 40) {
-                    var k = g.transform.position.z - 270;
-                    var v0 = g.transform.position;
-                    v0.z = k;
-                    g.transform.position = v0;
-                }
+        foreach (var g in gg) {
+            g.transform.position = g.transform.position + ((g.transform.forward * ((0.02f + m / 3000f) / 0.02f / 1000f)));
+            var gZ = g.transform.position.z + vz;
+            var v = g.transform.position;
+            v.z = gZ;
+            g.transform.position = v;
+            // "co" objects are recycled by moving them back 270 units rather than being
+            // destroyed.
+            if (g.transform.position.z > 40) {
+                var k = g.transform.position.z - 270;
+                var v0 = g.transform.position;
+                v0.z = k;
+                g.transform.position = v0;
             }
         }
         nm += vz;
