@@ -193,8 +193,7 @@ public class slalom : MonoBehaviour {
         rz.z = 0;
         chic.rotation = rz;
         // Children are destroyed explicitly before their parent, as in Upd.
-        var gg = null as GameObject[];
-        gg = (GameObject.FindGameObjectsWithTag("koi"));
+        var gg = GameObject.FindGameObjectsWithTag("koi");
         foreach (var g in gg) {
             foreach (Transform t in g.transform) {
                 Destroy(t.gameObject);
@@ -288,8 +287,7 @@ public class slalom : MonoBehaviour {
 
     public virtual void Upd() {
         var rnd = default(float);
-        var gg = null as GameObject[];
-        gg = (GameObject.FindGameObjectsWithTag("koi"));
+        var gg = GameObject.FindGameObjectsWithTag("koi");
         foreach (var g in gg) {
             // Each object drifts along its own facing by (0.02 + m/3000)/20, for example 0.001
             // per step at m 0, plus vz toward the player.
@@ -318,7 +316,7 @@ public class slalom : MonoBehaviour {
             }
             add();
         }
-        gg = (GameObject.FindGameObjectsWithTag("co"));
+        gg = GameObject.FindGameObjectsWithTag("co");
         foreach (var g in gg) {
             g.transform.position = g.transform.position + ((g.transform.forward * ((0.02f + m / 3000f) / 0.02f / 1000f)));
             var gZ = g.transform.position.z + vz;
