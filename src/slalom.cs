@@ -136,9 +136,9 @@ public class slalom : MonoBehaviour {
             if (y[i] <= -10) {
                 x[i] = Random.Range(- 7f, 7f);
                 y[i] = (- 10) - (i * 10);
-                r[i] = Random.Range(((float)(0)), 1f);
-                g[i] = Random.Range(((float)(0)), 1f);
-                b[i] = Random.Range(((float)(0)), 1f);
+                r[i] = Random.Range(0f, 1f);
+                g[i] = Random.Range(0f, 1f);
+                b[i] = Random.Range(0f, 1f);
                 var v3 = new Vector3(x[i], 1f, y[i]);
                 Instantiate(koi, v3, Quaternion.Euler(0, Random.Range(0, 360), 0));
             }
@@ -156,11 +156,11 @@ public class slalom : MonoBehaviour {
         }
         // fl alternates the side, so cube1 lands in [-lv, 0] and cube2 in [0, lv].
         if (fl == 0) {
-            x = Random.Range(((float)(0)), - lv);
+            x = Random.Range(0f, - lv);
             t = ((Transform)(Instantiate(cube1, (new Vector3(x, 0.3f, fz)), Quaternion.Euler(0, 0, 0))));
         }
         else {
-            x = Random.Range(((float)(0)), lv);
+            x = Random.Range(0f, lv);
             t = ((Transform)(Instantiate(cube2, (new Vector3(x, 0.3f, fz)), Quaternion.Euler(0, 0, 0))));
         }
         // The "koi" tag is what Upd and start use to find, move and remove gates.
@@ -296,7 +296,7 @@ public class slalom : MonoBehaviour {
             var v = g.transform.position;
             v.z = gZ;
             g.transform.position = v;
-            rnd = Random.Range(((float)(0)), 0.1f);
+            rnd = Random.Range(0f, 0.1f);
             // Objects that have passed the player at z 40 are removed together with their
             // children.
             if (g.transform.position.z > 40) {
@@ -310,7 +310,7 @@ public class slalom : MonoBehaviour {
         // Once fz + 100 exceeds -nf, a new gate is added. The gap nf falls with distance, from
         // about 60 down to a floor of 25.
         if (fz + 100 > - nf) {
-            nf = 60 - m / 20f + Random.Range(((float)(0)), 3f);
+            nf = 60 - m / 20f + Random.Range(0f, 3f);
             if (nf < 25f) {
                 nf = 25f;
             }
