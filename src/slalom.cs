@@ -387,10 +387,6 @@ public class slalom : MonoBehaviour {
         // below.
         GUI.skin.label.fontSize = 32;
         if (md == 0) {
-            var alpha = tm / 200f;
-            if (alpha > 1) {
-                alpha = 1;
-            }
             var v = GUI.color;
             v.a = 0.5f;
             GUI.color = v;
@@ -449,14 +445,12 @@ public class slalom : MonoBehaviour {
                 chart();
             }
         }
-        var alpha0 = 0.3f;
         var v1 = GUI.color;
-        v1.a = alpha0;
+        v1.a = 0.3f;
         GUI.color = v1;
         GUI.Box((new Rect(0, 0, i, i * 0.1f)), "");
-        var alpha1 = 1f;
         var v2 = GUI.color;
-        v2.a = alpha1;
+        v2.a = 1;
         GUI.color = v2;
         // Shown to one decimal by truncation, so 12.37 is shown as 12.3.
         GUI.Label((new Rect(0, j * 0.01f, i, i * 0.1f)), (" " + ((int)(m * 10)) / 10f + "m "));
