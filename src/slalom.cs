@@ -220,7 +220,7 @@ public class slalom : MonoBehaviour {
         if (s == "") {
             return 0;
         }
-        var n = s.IndexOf(("_")[0]);
+        var n = s.IndexOf('_');
         if (n < 0) {
             return 0;
         }
@@ -279,7 +279,7 @@ public class slalom : MonoBehaviour {
                 PlayerPrefs.SetFloat("hm", hm);
                 // The score is truncated to one decimal and then cast to long, which drops the
                 // decimal again.
-                Social.ReportScore((long)(((int)(hm * 10)) / 10f), "gsscore", (null as System.Action<bool>));
+                Social.ReportScore((long)(((int)(hm * 10)) / 10f), "gsscore", null);
             }
             md = 2;
         }
